@@ -1,0 +1,70 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.InteropServices;
+using System.Windows;
+using System.Windows.Threading;
+using Microsoft.VisualStudio.Shell.Interop;
+using Microsoft.VisualStudio.Shell;
+using System.Windows.Controls;
+
+namespace AssemblyInfoEditor
+{
+    /// <summary>
+    /// This class implements the tool window exposed by this package and hosts a user control.
+    ///
+    /// In Visual Studio tool windows are composed of a frame (implemented by the shell) and a pane, 
+    /// usually implemented by the package implementer.
+    ///
+    /// This class derives from the ToolWindowPane class provided from the MPF in order to use its
+    /// implementation of the IVsWindowPane interface.
+    /// </summary>
+    [Guid("f78bf026-6626-4169-b393-1682f6911156")]
+    public class AssemblyInfoEditorToolWindow : ToolWindowPane
+    {
+        private EnvDTE.DTE ideObject;
+        /// <summary>
+        /// This flag keeps repeated project-added or opened events from replacing an editor that is
+        /// already shown.
+        /// </summary>
+        private bool isEditorOpen = false;
+
+        private void SolutionEvents_ProjectAdded(EnvDTE.Project Project)
+        {
+            openEditor();
+        }
+
+        private void SolutionEvents_BeforeClosing()
+        {
+            closeEditor();
+        }
+
+        private void SolutionEvents_Opened()
+        {
+            openEditor();
+        }
+
+        /// <summary>
+        /// Swaps the tool window content between the editor and the placeholder. Each method acts
+        /// only on a real state change.
+        /// </summary>
+        private void openEditor()
+        {
+            if (!isEditorOpen)
+            {
+                Content = null;
+                Content = new SettingsEditor();
+                isEditorOpen = true;
+            }
+        }
+
+        private void closeEditor()
+        {
+            if (isEditorOpen)
+            {
+                Content = null;
+                Content = new SettingsUnavailableControl();
+                isEditorOpen = false;
+            }
+        }
+    }
+}
