@@ -141,7 +141,7 @@ namespace AssemblyInfoEditor.Project
                 {
                     if (name.ToString() == VariableName)
                     {
-                        return (string)Project.Globals.VariableValue[VariableName];
+                        return (string)Project.Globals[VariableName];
                     }
                 }
             }
@@ -155,7 +155,7 @@ namespace AssemblyInfoEditor.Project
         /// <param name="Value">Value of the variable</param>
         public void SetProjectVariable(string VariableName, string Value)
         {
-            Project.Globals.VariableValue[VariableName] = Value;
+            Project.Globals[VariableName] = Value;
             Project.Globals.VariablePersists[VariableName] = true;
         }
         #endregion

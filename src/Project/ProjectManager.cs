@@ -13,8 +13,29 @@ namespace AssemblyInfoEditor.Project
         #region Private Class Members
         private DTE ide;
         private SolutionEvents ideSolutionEvents;
+        private BuildEvents ideBuildEvents;
         private ProjectAssemblyInfoCollection asmInfoCollection;
         private bool isReadOnly;
+        #endregion
+
+        #region Constructors
+        /// <summary>
+        /// Follows the solution and its builds through the IDE's events.
+        /// </summary>
+        /// <param name="ide">The Visual Studio IDE global application object.</param>
+        public ProjectManager(DTE ide)
+        {
+            this.ide = ide;
+            asmInfoCollection = new ProjectAssemblyInfoCollection();
+
+            // The events objects are held in fields: the IDE stops raising events on one that
+            // nobody holds.
+            ideSolutionEvents = ide.Events.SolutionEvents;
+            ideSolutionEvents.Opened += ideSolutionEvents_Opened;
+            ideSolutionEvents.BeforeClosing += ideSolutionEvents_BeforeClosing;
+            ideBuildEvents = ide.Events.BuildEvents;
+            ideBuildEvents.OnBuildBegin += OnBuildBegin;
+        }
         #endregion
 
         #region Events
