@@ -76,6 +76,9 @@ namespace AssemblyInfoEditor.Project
             Copyright = (string)GetProjectProperty("Copyright").Value;
             Trademark = (string)GetProjectProperty("Trademark").Value;
 
+            // The version always comes from the project; the saved settings add its styles.
+            Version = ManagedVersion.ConvertFromString((string)GetProjectProperty("AssemblyVersion").Value);
+
             // Find out if version management settings have been saved previously to the project
             if (Project.Globals.VariableExists["AIMgrVersionManagementEnabled"] && Project.Globals.VariableExists["AIMgrBuildIncrementStyle"])
             {
@@ -86,9 +89,10 @@ namespace AssemblyInfoEditor.Project
             }
             else
             {
-                // No version management settings set.  Load them from the existing version.
-                Version = ManagedVersion.ConvertFromString((string)GetProjectProperty("AssemblyVersion").Value);
+                // No version management settings set: manual mode, so builds leave the version as it is.
                 IsVersionManagementEnabled = false;
+                Version.BuildIncrementStyle = IncrementStyle.None;
+                Version.RevisionIncrementStyle = IncrementStyle.None;
             }
         }
         /// <summary>

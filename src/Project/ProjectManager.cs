@@ -57,8 +57,8 @@ namespace AssemblyInfoEditor.Project
         /// </summary>
         private void ideSolutionEvents_Opened()
         {
-            // Adds to the existing collection without clearing it first, so each call appends
-            // another entry for every matching project already loaded.
+            // Projects of a solution opened before are dropped, so each project is loaded once.
+            AssemblyInfoCollection.Clear();
             LoadProjectInfo();
         }
 
