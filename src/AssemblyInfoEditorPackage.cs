@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Design;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
@@ -60,6 +61,31 @@ namespace AssemblyInfoEditor
         public AssemblyInfoEditorPackage()
         {
             Trace.WriteLine(string.Format(CultureInfo.CurrentCulture, "Entering constructor for: {0}", this.ToString()));
+        }
+
+        /// <summary>
+        /// Initialization of the package; this method is called right after the package is sited,
+        /// so this is the place for the code that relies on services provided by Visual Studio.
+        /// </summary>
+        protected override void Initialize()
+        {
+            base.Initialize();
+
+            // Follow the solution and the IDE's shutdown; the events objects are held in fields,
+            // as the IDE stops raising events on one that nobody holds.
+            ide = IDEAppObject;
+            ideSolutionEvents = ide.Events.SolutionEvents;
+            ideSolutionEvents.Opened += ideSolutionEvents_Opened;
+            ideSolutionEvents.BeforeClosing += ideSolutionEvents_BeforeClosing;
+            ideDteEvents = ide.Events.DTEEvents;
+            ideDteEvents.OnBeginShutdown += ideDteEvents_OnBeginShutdown;
+
+            ProjectManager = CreateProjectManager();
+
+            // Add the command handlers for the menu items (the commands are declared in the .vsct file)
+            OleMenuCommandService menuCommandService = (OleMenuCommandService)GetService(typeof(IMenuCommandService));
+            menuCommandService.AddCommand(new MenuCommand(MenuItemCallback, new CommandID(GuidList.guidVersionPackageCmdSet, (int)PkgCmdIDList.cmdidVersionSettings)));
+            menuCommandService.AddCommand(new MenuCommand(ShowToolWindow, new CommandID(GuidList.guidVersionPackageCmdSet, (int)PkgCmdIDList.cmdidVersionSettingsWindow)));
         }
 
 

@@ -22,11 +22,37 @@ namespace AssemblyInfoEditor
     public class AssemblyInfoEditorToolWindow : ToolWindowPane
     {
         private EnvDTE.DTE ideObject;
+        private EnvDTE.SolutionEvents ideSolutionEvents;
         /// <summary>
         /// This flag keeps repeated project-added or opened events from replacing an editor that is
         /// already shown.
         /// </summary>
         private bool isEditorOpen = false;
+
+        /// <summary>
+        /// Shows the editor while a solution is open and the placeholder otherwise, and follows the
+        /// solution to swap them.
+        /// </summary>
+        public AssemblyInfoEditorToolWindow() :
+            base(null)
+        {
+            Caption = Resources.ToolWindowTitle;
+
+            ideObject = AssemblyInfoEditorPackage.IDEAppObject;
+            ideSolutionEvents = ideObject.Events.SolutionEvents;
+            ideSolutionEvents.ProjectAdded += SolutionEvents_ProjectAdded;
+            ideSolutionEvents.BeforeClosing += SolutionEvents_BeforeClosing;
+            ideSolutionEvents.Opened += SolutionEvents_Opened;
+
+            if (ideObject.Solution.IsOpen)
+            {
+                openEditor();
+            }
+            else
+            {
+                Content = new SettingsUnavailableControl();
+            }
+        }
 
         private void SolutionEvents_ProjectAdded(EnvDTE.Project Project)
         {

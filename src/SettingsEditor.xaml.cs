@@ -17,6 +17,25 @@ namespace AssemblyInfoEditor
     {
         private DTE ideObject;
         private ProjectAssemblyInfo currentProject;
+        private BuildEvents ideBuildEvents;
+
+        public SettingsEditor()
+        {
+            InitializeComponent();
+
+            ideObject = AssemblyInfoEditorPackage.IDEAppObject;
+            ideBuildEvents = ideObject.Events.BuildEvents;
+            ideBuildEvents.OnBuildBegin += BuildEvents_OnBuildBegin;
+
+            // The combos hold the style names as strings, which are read back with Enum.Parse.
+            foreach (string style in Enum.GetNames(typeof(IncrementStyle)))
+            {
+                buildFormatCombo.Items.Add(style);
+                revFormatCombo.Items.Add(style);
+            }
+
+            PopulateProjectSelectorBox();
+        }
 
         #region Event Handlers (DTE)
 
@@ -88,6 +107,9 @@ namespace AssemblyInfoEditor
             copyrightText.Text = newProject.Copyright;
             trademarkText.Text = newProject.Trademark;
             manualVersionText.Text = newProject.Version.ToString();
+            // Filled before the checkbox and the combos, whose handlers parse them for the preview.
+            majorText.Text = newProject.Version.MajorVersion.ToString();
+            minorText.Text = newProject.Version.MinorVersion.ToString();
             enableVersionIncrementCheckbox.IsChecked = newProject.IsVersionManagementEnabled;
 
             // The combos hold enum names as strings. If a name is not found, IndexOf returns -1,
