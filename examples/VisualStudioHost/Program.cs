@@ -20,6 +20,12 @@ namespace VisualStudioHost
 
         private static int Main(string[] args)
         {
+            if (args.Length == 0)
+            {
+                Console.Error.WriteLine(Usage);
+                return 2;
+            }
+
             var ide = new StandInDte();
             foreach (string arg in args)
             {
@@ -30,11 +36,6 @@ namespace VisualStudioHost
                     return 2;
                 }
                 ide.Solution.Projects.Add(project);
-            }
-            if (args.Length == 0)
-            {
-                Console.Error.WriteLine(Usage);
-                return 2;
             }
 
             // As AssemblyInfoEditorPackage.CreateProjectManager does, on the stand-in's DTE.

@@ -118,10 +118,6 @@ namespace VisualStudioStandIn
             }
         }
 
-        // Not used by the code that runs on this stand-in.
-        public DTE DTE => throw new NotImplementedException();
-        public object Parent => throw new NotImplementedException();
-
         /// <summary>
         /// Drops the variables not marked to persist, as Visual Studio does when the solution closes.
         /// </summary>
@@ -132,5 +128,9 @@ namespace VisualStudioStandIn
                 values.Remove(name);
             }
         }
+
+        // Not used by the code that runs on this stand-in.
+        public DTE DTE => throw new NotImplementedException();
+        public object Parent => throw new NotImplementedException();
     }
 }
