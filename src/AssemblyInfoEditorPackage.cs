@@ -40,9 +40,9 @@ namespace AssemblyInfoEditor
     public sealed class AssemblyInfoEditorPackage : Package
     {
         /// <summary>
-        /// This value is passed unchanged to IVsWindowFrame.CloseFrame.
+        /// The save option passed to IVsWindowFrame.CloseFrame: the tool window has no document to save.
         /// </summary>
-        private const uint FrameCloseFlags = 0x10100;
+        private const uint FrameCloseFlags = (uint)__FRAMECLOSE.FRAMECLOSE_NoSave;
 
         private static EnvDTE.DTE ideAppObject;
         private EnvDTE.DTE ide;

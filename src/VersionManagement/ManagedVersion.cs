@@ -84,7 +84,8 @@ namespace AssemblyInfoEditor.VersionManagement
                 case IncrementStyle.YearStamp:
                     return buildStart.Year;
                 case IncrementStyle.DeltaHours:
-                    return (int)(buildStart.Subtract(BaseDifferenceDate)).TotalHours;
+                    // Hours since the base date, wrapped to the 0 to 65534 that a version part allows.
+                    return (int)(buildStart.Subtract(BaseDifferenceDate)).TotalHours % 65535;
             }
 
             // Any style not listed above yields 0.

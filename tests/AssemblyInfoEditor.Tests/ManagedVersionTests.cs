@@ -26,7 +26,8 @@ namespace AssemblyInfoEditor.Tests
                 (IncrementStyle.MonthStamp, 2),
                 (IncrementStyle.DayStamp, 14),
                 (IncrementStyle.MonthAndDayStamp, 214),
-                (IncrementStyle.DeltaHours, 421833),
+                // 421833 hours since the base date, wrapped to fit a version part.
+                (IncrementStyle.DeltaHours, 28623),
             };
             Assert.Equal(Enum.GetValues(typeof(IncrementStyle)).Length, expected.Length);
 
