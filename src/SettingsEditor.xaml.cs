@@ -24,8 +24,9 @@ namespace AssemblyInfoEditor
             InitializeComponent();
 
             ideObject = AssemblyInfoEditorPackage.IDEAppObject;
+            // Followed while the editor is shown (see Loaded and Unloaded), so an editor that was
+            // replaced does not save its closed solution's project at a later build.
             ideBuildEvents = ideObject.Events.BuildEvents;
-            ideBuildEvents.OnBuildBegin += BuildEvents_OnBuildBegin;
 
             // The combos hold the style names as strings, which are read back with Enum.Parse.
             foreach (string style in Enum.GetNames(typeof(IncrementStyle)))
@@ -93,6 +94,12 @@ namespace AssemblyInfoEditor
                 SaveOpenProjectSettings();
             }
             
+            // Clearing the list leaves no project selected, so there is nothing to show.
+            if (e.AddedItems.Count == 0)
+            {
+                return;
+            }
+
             // Only the first added item is read. The project is looked up by its name, which is
             // used as the collection key.
             ComboBoxItem selectedItem = (ComboBoxItem)e.AddedItems[0];
@@ -210,8 +217,9 @@ namespace AssemblyInfoEditor
             }
 
             // The project is written back under its name, which replaces any entry with the same
-            // key.
+            // key, and to the project itself, as selecting it again reloads it from there.
             AssemblyInfoEditorPackage.ProjectManager.AssemblyInfoCollection[project.Project.Name] = project;
+            project.SaveSettings();
         }
 
         private void UpdateVersionPreviewLabel()
@@ -242,9 +250,14 @@ namespace AssemblyInfoEditor
             UpdateVersionPreviewLabel();
         }
 
+        private void AssemblyInfoHelperWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            ideBuildEvents.OnBuildBegin += BuildEvents_OnBuildBegin;
+        }
+
         private void AssemblyInfoHelperWindow_Unloaded(object sender, RoutedEventArgs e)
         {
-
+            ideBuildEvents.OnBuildBegin -= BuildEvents_OnBuildBegin;
         }
     }
 }
