@@ -18,7 +18,7 @@ namespace AssemblyInfoEditor
     /// This class derives from the ToolWindowPane class provided from the MPF in order to use its
     /// implementation of the IVsWindowPane interface.
     /// </summary>
-    [Guid("f78bf026-6626-4169-b393-1682f6911156")]
+    [Guid(GuidList.guidToolWindowPersistanceString)]
     public class AssemblyInfoEditorToolWindow : ToolWindowPane
     {
         private EnvDTE.DTE ideObject;

@@ -3,8 +3,8 @@ using System;
 namespace AssemblyInfoEditor
 {
     /// <summary>
-    /// These strings must stay identical to the registration attributes and to the Guid on
-    /// AssemblyInfoEditorToolWindow.
+    /// The package and command set strings must stay identical to the GUIDs in
+    /// AssemblyInfoEditor.vsct.
     /// </summary>
     static class GuidList
     {
