@@ -102,7 +102,6 @@ namespace AssemblyInfoEditor.Project
         /// <returns>Returns the IDE property object.</returns>
         public Property GetProjectProperty(string PropertyName)
         {
-            Property prop = null;
             foreach (Property p in Project.Properties)
             {
                 if (p.Name == PropertyName)
@@ -110,7 +109,7 @@ namespace AssemblyInfoEditor.Project
                     return p;
                 }
             }
-            return prop;
+            return null;
         }
 
         /// <summary>
@@ -136,7 +135,6 @@ namespace AssemblyInfoEditor.Project
         /// <returns>Returns the variable string</returns>
         public string GetProjectVariable(string VariableName)
         {
-            string res = string.Empty;
             object[] names = (object[])Project.Globals.VariableNames;
 
             if (Project.Globals.VariableExists[VariableName])
@@ -149,7 +147,7 @@ namespace AssemblyInfoEditor.Project
                     }
                 }
             }
-            return res;
+            return string.Empty;
         }
 
         /// <summary>

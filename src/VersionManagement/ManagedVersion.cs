@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 
 namespace AssemblyInfoEditor.VersionManagement
 {
@@ -22,12 +21,12 @@ namespace AssemblyInfoEditor.VersionManagement
         {
             // Date-based styles measure from this fixed point. Changing it shifts every Build or
             // Revision value those styles produce.
-            BaseDifferenceDate = new DateTime(1975, 12, 31 ,23 ,59, 59);
+            BaseDifferenceDate = new DateTime(1975, 12, 31, 23, 59, 59);
         }
 
         public override string ToString()
         {
-            return string.Format("{0}.{1}.{2}.{3}", MajorVersion.ToString(), MinorVersion.ToString(), Build.ToString(), Revision.ToString());
+            return string.Format("{0}.{1}.{2}.{3}", MajorVersion, MinorVersion, Build, Revision);
         }
 
         /// <summary>
@@ -44,7 +43,7 @@ namespace AssemblyInfoEditor.VersionManagement
         {
             // Computed for every style but only read by the year-delta styles. For example, 2024 -
             // 1975 = 49.
-            int value = buildStart.Year - BaseDifferenceDate.Year;
+            int yearDelta = buildStart.Year - BaseDifferenceDate.Year;
 
             switch (incrementStyle)
             {
@@ -60,11 +59,11 @@ namespace AssemblyInfoEditor.VersionManagement
                     // day 7 gives "507", which parses to 507.
                     return int.Parse(string.Format("{0}{1:00}", (difference.Year * 12 + difference.Month), difference.Day));
                 case IncrementStyle.DeltaBaseYear:
-                    return value;
+                    return yearDelta;
                 case IncrementStyle.DeltaBaseYearDayOfYear:
                     // Year delta, then the day of year padded to three digits. For example, 49 and
                     // day 45 gives 49045.
-                    return int.Parse(string.Format("{0}{1:000}", value, buildStart.DayOfYear));
+                    return int.Parse(string.Format("{0}{1:000}", yearDelta, buildStart.DayOfYear));
                 case IncrementStyle.MonthAndDayStamp:
                     // No padding is applied. For example, March 5 gives 35 and November 1 gives
                     // 111.
@@ -85,7 +84,7 @@ namespace AssemblyInfoEditor.VersionManagement
                     return buildStart.Year;
                 case IncrementStyle.DeltaHours:
                     // Hours since the base date, wrapped to the 0 to 65534 that a version part allows.
-                    return (int)(buildStart.Subtract(BaseDifferenceDate)).TotalHours % 65535;
+                    return (int)buildStart.Subtract(BaseDifferenceDate).TotalHours % 65535;
             }
 
             // Any style not listed above yields 0.
@@ -96,12 +95,12 @@ namespace AssemblyInfoEditor.VersionManagement
         /// The input must be exactly four dot-separated integers. Any other shape throws, and
         /// int.Parse throws on a non-numeric part.
         /// </summary>
-        public static ManagedVersion ConvertFromString(string p)
+        public static ManagedVersion ConvertFromString(string version)
         {
             ManagedVersion retVal = new ManagedVersion();
-            string[] parts = p.Split(".".ToCharArray());
+            string[] parts = version.Split('.');
 
-            if (parts.Count() == 4)
+            if (parts.Length == 4)
             {
                 retVal.MajorVersion = int.Parse(parts[0]);
                 retVal.MinorVersion = int.Parse(parts[1]);

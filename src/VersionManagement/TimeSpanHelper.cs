@@ -10,7 +10,7 @@ namespace AssemblyInfoEditor.VersionManagement
         /// </summary>
         public static DateTime GetDateSpanLength(DateTime date1, DateTime date2)
         {
-            return new DateTime((date1.Subtract(date2).Ticks));
+            return new DateTime(date1.Subtract(date2).Ticks);
         }
     }
 }
