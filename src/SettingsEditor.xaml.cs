@@ -187,8 +187,6 @@ namespace AssemblyInfoEditor
             project.Trademark = trademarkText.Text;
             project.IsVersionManagementEnabled = enableVersionIncrementCheckbox.IsChecked.Value;
 
-            IncrementStyle buildStyle, revStyle;
-
             // In manual mode the text box replaces the whole version, and both styles are forced
             // to None so builds leave it unchanged.
             if (!project.IsVersionManagementEnabled)
@@ -206,8 +204,8 @@ namespace AssemblyInfoEditor
                 // untouched.
                 if (buildFormatCombo.SelectedItem != null && revFormatCombo.SelectedItem != null)
                 {
-                    buildStyle = (IncrementStyle)Enum.Parse(typeof(IncrementStyle), buildFormatCombo.SelectedItem.ToString());
-                    revStyle = (IncrementStyle)Enum.Parse(typeof(IncrementStyle), revFormatCombo.SelectedItem.ToString());
+                    IncrementStyle buildStyle = (IncrementStyle)Enum.Parse(typeof(IncrementStyle), buildFormatCombo.SelectedItem.ToString());
+                    IncrementStyle revStyle = (IncrementStyle)Enum.Parse(typeof(IncrementStyle), revFormatCombo.SelectedItem.ToString());
 
                     project.Version.MajorVersion = int.Parse(majorText.Text);
                     project.Version.MinorVersion = int.Parse(minorText.Text);

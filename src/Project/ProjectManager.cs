@@ -326,7 +326,7 @@ namespace AssemblyInfoEditor.Project
 
         object System.Collections.IEnumerator.Current
         {
-            get { return (currentItem); }
+            get { return currentItem; }
         }
 
         /// <summary>
